@@ -1,0 +1,1 @@
+-- Test data, loaded after db/schema.sql.
