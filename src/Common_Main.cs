@@ -84,21 +84,20 @@ public class Common_Main : ProjBasePage
         if (sRoot.ToLower() == "root")
         {
             // Top-level programs are those with no parent or whose parent is themselves; the
-            // self-parented rows are not fetched again as their own children only because
-            // PGM_PARENT=? would return them, so such a row recurses.
+            // child query below leaves the self-parented rows out, so they are not their own children.
             sbSql.Append(" where (PGM_PARENT='' or PGM_PARENT is null or PGM_PARENT is NULL or PGM_ID=PGM_PARENT)");
         }
         else
         {
-            sbSql.Append(" where PGM_PARENT=?");
+            sbSql.Append(" where PGM_PARENT=? and PGM_ID<>PGM_PARENT");
             pars.Add(new DBParam("@PGM_PARENT", sRoot));
         }
         sbSql.Append(" and PGM_INMENU='y'");
         sbSql.Append(" and PGM_ENABLED='y'");
         sbSql.Append(ProjSettings.ClientDebugMode ? "" : " and PGM_TESTING='0'");
         // login_Authority is spliced into the SQL text rather than bound, so it must already be a
-        // comma-separated list of quoted group IDs; an empty value leaves "in ()" and the query
-        // fails.
+        // comma-separated list of quoted group IDs; UserInfo gives '' for a user with no groups,
+        // so the list is never empty.
         sbSql.Append(" and PGM_ID in (select PG_PGMID from SYS_PGMGRP where PG_SYSTYPE = ? and PG_GRPID in (" + UserInfo.GetCurrent().login_Authority + "))");
         sbSql.Append(" order by PGM_ORDER");
 
@@ -125,22 +124,21 @@ public class Common_Main : ProjBasePage
         if (dt != null)
         {
             sb.Append("[");
-            // Values are wrapped in single quotes without escaping, so the output is not strict
-            // JSON and a quote inside a name breaks it.
+            // Values are wrapped in single quotes and escaped as JavaScript string literals, so the
+            // output is not strict JSON.
             sb.Append(string.Join(",", Array.ConvertAll<DataRow, string>(dt.Select("", "PGM_ORDER"), dr =>
             {
                 StringBuilder sbc = new StringBuilder();
 
                 sbc.Append("{");
-                sbc.Append("'ID':'" + dr["PGM_ID"].ToString() + "',");
-                sbc.Append("'NAME':'" + dr["PGM_NAME"].ToString() + "',");
-                sbc.Append("'URL':'" + ProjSettings.ResoveURL(dr["PGM_URL"].ToString()) + "',");
-                sbc.Append("'SITEMAPURL':'" + ProjSettings.ResoveURL(dr["PGM_SITEMAPURL"].ToString()) + "',");
-                sbc.Append("'OPEN':'" + dr["PGM_OPEN"].ToString() + "',");
+                sbc.Append("'ID':'" + HttpUtility.JavaScriptStringEncode(dr["PGM_ID"].ToString()) + "',");
+                sbc.Append("'NAME':'" + HttpUtility.JavaScriptStringEncode(dr["PGM_NAME"].ToString()) + "',");
+                sbc.Append("'URL':'" + HttpUtility.JavaScriptStringEncode(ProjSettings.ResoveURL(dr["PGM_URL"].ToString())) + "',");
+                sbc.Append("'SITEMAPURL':'" + HttpUtility.JavaScriptStringEncode(ProjSettings.ResoveURL(dr["PGM_SITEMAPURL"].ToString())) + "',");
+                sbc.Append("'OPEN':'" + HttpUtility.JavaScriptStringEncode(dr["PGM_OPEN"].ToString()) + "',");
 
                 // Each menu row issues its own query for its children, so a menu of n programs
-                // costs n+1 queries; a program whose PGM_PARENT names an ancestor would recurse
-                // without end.
+                // costs n+1 queries.
                 DataTable dc = GetMenuTable(dr["PGM_ID"].ToString());
                 sbc.Append("'CHILDREN':" + RanderNode(dc));
 

@@ -46,22 +46,22 @@ public class PageTests
     [Fact]
     public void Main_Guest_EndsOnSignInPageShowingOut()
     {
-        Assert.Contains("<div id=\"msg\">out</div>", new Site().Page("Common/Main.aspx"));
+        Assert.Contains("<div id=\"msg\">out</div>", new Site().Page("Common/main.aspx"));
     }
 
     [Fact]
     public void LogOut_SignsTheUserOut()
     {
         var site = Site.SignedIn("demo", "web");
-        Assert.Contains("userInfo=\"Demo User（demo）@\" sysType=\"web\"", site.Page("Common/Main.aspx"));
+        Assert.Contains("userInfo=\"Demo User（demo）@\" sysType=\"web\"", site.Page("Common/main.aspx"));
         site.Page("LogOut.aspx?msg=self");
-        Assert.Contains("<div id=\"msg\">out</div>", site.Page("Common/Main.aspx"));
+        Assert.Contains("<div id=\"msg\">out</div>", site.Page("Common/main.aspx"));
     }
 
     [Fact]
     public void SignIn_UnknownUser_SignsNobodyIn()
     {
         var site = Site.SignedIn("nobody", "web");
-        Assert.Contains("<div id=\"msg\">out</div>", site.Page("Common/Main.aspx"));
+        Assert.Contains("<div id=\"msg\">out</div>", site.Page("Common/main.aspx"));
     }
 }
