@@ -6,6 +6,8 @@ using System.Web;
 /// </summary>
 public static class ProjSettings
 {
+    public enum MsgKinds { Information, Error }
+
     public static string LoginUrl
     {
         get
@@ -42,5 +44,13 @@ public static class ProjSettings
     {
         if (string.IsNullOrEmpty(url)) return "";
         return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/" + url;
+    }
+
+    /// <summary>
+    /// 產生給前端的訊息物件：{"kind":"...","msg":"..."}
+    /// </summary>
+    public static string GenMsgObj(MsgKinds kind, string msg)
+    {
+        return "{\"kind\":\"" + kind + "\",\"msg\":\"" + HttpUtility.JavaScriptStringEncode(msg) + "\"}";
     }
 }

@@ -90,7 +90,7 @@ public partial class Common_ScriptsManager : ProjBasePage
         sHtml += "<td style='vertical-align:top'>";
         for (int i = 0; i < fileList.Length; i++) {
             if (fileList[i].Contains(".js") && !fileList[i].Contains("script.js") && !fileList[i].Contains(".min")) {
-                sHtml += "<div><input type='checkbox' " + (sGroup.Contains(fileList[i].Replace(Request.PhysicalApplicationPath + "Scripts\\", "")) ? "checked='checked'" : "") + " class='chkFileList' name='chkFileList" + iCount + "' id='chkFileList" + iCount + "' value='" + fileList[i] + "' /><label for='chkFileList" + iCount + "'>" + fileList[i].Replace(Request.PhysicalApplicationPath + "Scripts\\", "") + "</label></div>";
+                sHtml += "<div><input type='checkbox' " + (sGroup.Contains(Path.GetFileName(fileList[i])) ? "checked='checked'" : "") + " class='chkFileList' name='chkFileList" + iCount + "' id='chkFileList" + iCount + "' value='" + fileList[i] + "' /><label for='chkFileList" + iCount + "'>" + Path.GetFileName(fileList[i]) + "</label></div>";
                 iCount++;
             }
         }
