@@ -53,7 +53,7 @@ CONF
     nginx -p .run/ -c nginx.conf &
     NGINX_PID=$!
     trap 'kill $NGINX_PID $FCGI_PID 2>/dev/null' EXIT
-    for i in $(seq 60); do curl -so /dev/null "${SITE_URL}Login.aspx" && return; sleep 1; done
+    for i in $(seq 60); do curl -sfo /dev/null "${SITE_URL}Login.aspx" && return; sleep 1; done
     echo "the site did not start" >&2; exit 1
 }
 
