@@ -235,14 +235,15 @@ public class Common_Main : ProjBasePage
             pars.Add(new DBParam("@GU_UPDDATE", GetSysDateTime()));
             pars.Add(new DBParam("@GU_UPDUSER", UserInfo.GetCurrent().login_UserId));
 
-        // A false result with no exception is treated as success; any failure is only logged, and
-        // the page still signs the user in again and redirects.
+        // A false result with no exception is treated as success; a failure is logged and passed on,
+        // so the page neither signs the user in again nor redirects as if the setup had run.
         if (!yDB.ExecuteSQL(sbSql.ToString(), pars.ToArray()) && yDB.Exception != null) throw new Exception(yDB.Exception.Message);
 
         }
         catch (Exception ex)
         {
             WriteErrorLog(ex);
+            throw;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -13,7 +14,11 @@ public partial class ShowInIframe : ProjBasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         string sShowPage = GetQueryString<string>("url", "", true);
-        if (sShowPage != "") {
+        // Only pages of this site are framed: read as a browser reads it (outer spaces and control
+        // characters, tabs and line breaks dropped, "\" as "/"), the URL keeps this page's scheme, host and port.
+        Uri target;
+        if (sShowPage != "" && Uri.TryCreate(Request.Url, Regex.Replace(sShowPage, @"^[\x00-\x20]+|[\x00-\x20]+$|[\t\r\n]", "").Replace('\\', '/'), out target)
+            && target.GetLeftPart(UriPartial.Authority) == Request.Url.GetLeftPart(UriPartial.Authority)) {
             IframePage.Attributes["src"] = sShowPage;
         }
     }

@@ -32,15 +32,17 @@ public class PageTests
     }
 
     [Fact]
-    public void ShowInIframe_UrlBecomesFrameSource()
+    public void ShowInIframe_SiteUrlBecomesFrameSource()
     {
-        Assert.Contains("src=\"http://example.com/a?b=1\"", new Site().Page("ShowInIframe.aspx?url=http%253A%252F%252Fexample.com%252Fa%253Fb%253D1"));
+        Assert.Contains("src=\"LogOut.aspx?msg=lastminute\"", new Site().Page("ShowInIframe.aspx?url=LogOut.aspx%253Fmsg%253Dlastminute"));
     }
 
-    [Fact]
-    public void ShowInIframe_WithoutUrl_LeavesSourceUnset()
+    [Theory]
+    [InlineData("ShowInIframe.aspx")]
+    [InlineData("ShowInIframe.aspx?url=http%253A%252F%252Fexample.com%252Fa%253Fb%253D1")]
+    public void ShowInIframe_WithoutUrlOfThisSite_LeavesSourceUnset(string url)
     {
-        Assert.DoesNotContain("src=", new Site().Page("ShowInIframe.aspx"));
+        Assert.DoesNotContain("src=", new Site().Page(url));
     }
 
     [Fact]
