@@ -201,9 +201,9 @@ public class Common_Main : ProjBasePage
 
             // All statements and their parameters go into one batch, so the parameter list must be
             // appended in the same order as the "?" markers of each insert.
-            foreach (string psematPGMID in "01-01-01|01-03-04|01-03-05".Split('|'))
+            foreach (string sPGMID in "01-01-01|01-03-04|01-03-05".Split('|'))
             {
-                if (psematPGMID != "")
+                if (sPGMID != "")
                 {
                     sbSql.Append(@"
                     insert into SYS_PGMGRP (
@@ -214,7 +214,7 @@ public class Common_Main : ProjBasePage
                     ");
         
                     pars.Add(new DBParam("@PG_SYSTYPE", UserInfo.GetCurrent().login_SysType));
-                    pars.Add(new DBParam("@PG_PGMID", psematPGMID));
+                    pars.Add(new DBParam("@PG_PGMID", sPGMID));
                     pars.Add(new DBParam("@PG_GRPID", "root"));
                     pars.Add(new DBParam("@PG_UPDDATE", GetSysDateTime()));
                     pars.Add(new DBParam("@PG_UPDUSER", UserInfo.GetCurrent().login_UserId));
