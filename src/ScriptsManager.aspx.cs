@@ -124,23 +124,23 @@ public partial class Common_ScriptsManager : ProjBasePage
                 sr.Close();
             }
 
-            PackerEncoding enscode = PackerEncoding.None;
+            PackerEncoding encoding = PackerEncoding.None;
             switch (sOption) {
             case "1":
-                enscode = PackerEncoding.None;
+                encoding = PackerEncoding.None;
                 break;
             case "2":
-                enscode = PackerEncoding.Numeric;
+                encoding = PackerEncoding.Numeric;
                 break;
             case "3":
-                enscode = PackerEncoding.Mid;
+                encoding = PackerEncoding.Mid;
                 break;
             case "4":
-                enscode = PackerEncoding.Normal;
+                encoding = PackerEncoding.Normal;
                 break;
             }
 
-            string sScriptText = new ECMAScriptPacker(enscode, true, false).Pack(sBuilderText.ToString());
+            string sScriptText = new ECMAScriptPacker(encoding, true, false).Pack(sBuilderText.ToString());
 
             sBuilderText = new StringBuilder();
 
